@@ -1,0 +1,80 @@
+using UnityEngine;
+using System.Collections;
+using Boo.Lang;
+
+[System.Serializable]
+public class Enemy : MonoBehaviour {
+
+        public int speed = 10;
+        public GameObject daGame;
+        public int takeTime = 4;
+        public GameObject daDot;
+        public bool direction_right = true;
+        public AudioClip Hit;
+
+        /// <summary>
+        /// A coroutine Start caches the scene objects, then runs Do for this enemy's whole life.
+        /// </summary>
+        public virtual IEnumerator Start() {
+            daGame = GameObject.FindWithTag("daGame");
+            daDot = GameObject.FindWithTag("Dot");
+            yield return StartCoroutine("Do");
+        }
+
+	
+	public virtual void  Update (){
+
+            bool au=true;
+            // Every enemy reads the boom flag of the one dot found by tag at start.
+            if((((Dots)(daDot.GetComponent(typeof(Dots))))).boom == au) {
+                Destroy(this.gameObject);
+            }
+
+                // Flipping localScale.x mirrors the sprite to face the way it walks.
+                if(direction_right) {
+	                Vector3 tempScale = transform.localScale;
+        	        tempScale.x = 1;
+	                transform.localScale = tempScale;
+                
+                	float newX = (transform.position.x + (speed) * Time.deltaTime);
+                 	Vector3 tempPos = transform.position;
+                    	tempPos.x = newX;
+                    	transform.position = tempPos;
+                }
+                
+                else {
+	                Vector3 tempScale = transform.localScale;
+        	        tempScale.x = -1;
+	                transform.localScale = tempScale;
+                
+                
+                	float newX = (transform.position.x - (speed) * Time.deltaTime);
+                 	Vector3 tempPos = transform.position;
+                    	tempPos.x = newX;
+                   	transform.position = tempPos;
+                }
+	}
+
+        /// <summary>
+        /// Reverses direction after each wait, then restarts itself with a new wait of 2 to 5 whole
+        /// seconds, since the int Random.Range excludes 6.
+        /// </summary>
+        public virtual IEnumerator Do() {
+        
+            yield return new WaitForSeconds(takeTime);
+            takeTime = Random.Range(2,6);
+            if(direction_right) direction_right=false; else direction_right=true;
+            yield return StartCoroutine("Do");
+            
+        }
+	
+	public virtual void  OnCollisionEnter (Collision collision){
+            // Any contact, not only the player, turns the enemy around.
+            if(direction_right) direction_right = false; else direction_right = true;
+                if(collision.gameObject.tag == "Player") {
+                        (((Game)(daGame.GetComponent(typeof(Game))))).HP--;
+
+                        AudioSource.PlayClipAtPoint(Hit, this.transform.position);
+                }
+	}
+}
