@@ -67,8 +67,8 @@ public class Dots : MonoBehaviour {
                             RemoveTimer = 55;
                         }
                         // Each time the score reaches the threshold it rises by 5 and one more
-                        // enemy spawns, e.g. at 5, 10, 15.
-                        if((((Game)(daGame.GetComponent(typeof(Game))))).score >= point) {
+                        // enemy spawns, e.g. at 5, 10, 15; during a boom it waits for a later pickup.
+                        if((((Game)(daGame.GetComponent(typeof(Game))))).score >= point && !boom) {
                             point+=5;
                             // With the bounds reversed, Random.Range still returns a value between
                             // 28 and 99.

@@ -97,6 +97,13 @@ public class JobTests {
         Assert.True(Dots.boom);
         Program.Run("wait 0.1");
         Assert.Equal(("", false), (Dots.BoomGUI.text, Dots.boom));
+        Program.Load(0);
+        Random.seed = 49;
+        Program.Run("click Play");
+        Program.Run("touch Dot");
+        Program.Run("wait 1.2");
+        Program.Run("touch Dot");
+        Assert.Equal((1, 10), (Enemies, Dots.point));
     }
 
     [Fact]
