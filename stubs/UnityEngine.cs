@@ -9,11 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 
-namespace Boo.Lang {
-    // The scripts only name this namespace in a using; a namespace without a type is not seen by them.
-    class Unused { }
-}
-
 namespace UnityEngine {
 
 public class Object {
