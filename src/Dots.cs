@@ -48,7 +48,7 @@ public class Dots : MonoBehaviour {
                         // Moves this dot to a new random spot instead of destroying it; the int
                         // overload of Random.Range excludes the upper bound.
                         transform.position = new Vector3(Random.Range(28,123),Random.Range(40,52),0);
-                        (((Game)(daGame.GetComponent(typeof(Game))))).score++;
+                        daGame.GetComponent<Game>().score++;
 
                         // About a 5% chance per pickup; setting boom makes every Enemy destroy
                         // itself on its next Update.
@@ -62,17 +62,17 @@ public class Dots : MonoBehaviour {
                         // text wins.
                         if(Random.Range(0,100)<7) {
                             BoomGUI.text="CRITICAL SCORE!";
-                            (((Game)(daGame.GetComponent(typeof(Game))))).score += 4;
+                            daGame.GetComponent<Game>().score += 4;
                             RemoveTimer = 55;
                         }
                         // Each time the score reaches the threshold it rises by 5 and one more
                         // enemy spawns, e.g. at 5, 10, 15; during a boom it waits for a later pickup.
-                        if((((Game)(daGame.GetComponent(typeof(Game))))).score >= point && !boom) {
+                        if(daGame.GetComponent<Game>().score >= point && !boom) {
                             point+=5;
                             // With the bounds reversed, Random.Range still returns a value between
                             // 28 and 99.
                             theDoctor = (GameObject)Instantiate(Doctor, new Vector3(Random.Range(99,28),37,0), Quaternion.identity);
-                            if(Random.Range(0,100)<50) (((Enemy)(theDoctor.GetComponent(typeof(Enemy))))).direction_right=true; else (((Enemy)(theDoctor.GetComponent(typeof(Enemy))))).direction_right=false;
+                            if(Random.Range(0,100)<50) theDoctor.GetComponent<Enemy>().direction_right=true; else theDoctor.GetComponent<Enemy>().direction_right=false;
                         }
                         
                 }

@@ -23,9 +23,8 @@ public class Enemy : MonoBehaviour {
 	
 	public virtual void  Update (){
 
-            bool au=true;
             // Every enemy reads the boom flag of the one dot found by tag at start.
-            if((((Dots)(daDot.GetComponent(typeof(Dots))))).boom == au) {
+            if(daDot.GetComponent<Dots>().boom) {
                 Destroy(this.gameObject);
             }
 
@@ -71,7 +70,7 @@ public class Enemy : MonoBehaviour {
             // Any contact, not only the player, turns the enemy around.
             if(direction_right) direction_right = false; else direction_right = true;
                 if(collision.gameObject.tag == "Player") {
-                        (((Game)(daGame.GetComponent(typeof(Game))))).HP--;
+                        daGame.GetComponent<Game>().HP--;
 
                         AudioSource.PlayClipAtPoint(Hit, this.transform.position);
                 }

@@ -67,6 +67,7 @@ public class GameObject : Object {
     }
 
     public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
+    public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
 
     public static GameObject FindWithTag(string tag) => Engine.live.Find(g => g.tag == tag);
 }

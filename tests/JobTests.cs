@@ -18,8 +18,8 @@ public class JobTests {
         Random.seed = 0;
     }
 
-    static Game Game => (Game)GameObject.FindWithTag("daGame").GetComponent(typeof(Game));
-    static Dots Dots => (Dots)GameObject.FindWithTag("Dot").GetComponent(typeof(Dots));
+    static Game Game => GameObject.FindWithTag("daGame").GetComponent<Game>();
+    static Dots Dots => GameObject.FindWithTag("Dot").GetComponent<Dots>();
     static GameObject Player => GameObject.FindWithTag("Player");
     static int Enemies => Engine.live.Count(g => g.tag == "Enemy");
 
@@ -51,7 +51,7 @@ public class JobTests {
         Assert.Equal(96, Player.transform.position.x, 3);
         Program.Run("hold A 25");
         Assert.Equal(86, Player.transform.position.x, 3);
-        var body = (Rigidbody)Player.GetComponent(typeof(Rigidbody));
+        var body = Player.GetComponent<Rigidbody>();
         Program.Run("press W");
         Program.Run("stand 60");
         Program.Run("press W");
