@@ -34,9 +34,8 @@ public class Enemy : MonoBehaviour {
         	        tempScale.x = 1;
 	                transform.localScale = tempScale;
                 
-                	float newX = (transform.position.x + (speed) * Time.deltaTime);
                  	Vector3 tempPos = transform.position;
-                    	tempPos.x = newX;
+                    	tempPos.x += speed * Time.deltaTime;
                     	transform.position = tempPos;
                 }
                 
@@ -46,9 +45,8 @@ public class Enemy : MonoBehaviour {
 	                transform.localScale = tempScale;
                 
                 
-                	float newX = (transform.position.x - (speed) * Time.deltaTime);
                  	Vector3 tempPos = transform.position;
-                    	tempPos.x = newX;
+                    	tempPos.x -= speed * Time.deltaTime;
                    	transform.position = tempPos;
                 }
 	}

@@ -22,15 +22,13 @@ public class Walk_Basic : MonoBehaviour {
 	    	if(grounded) {
 			// Air and ground moves are the same, so the player steers at 20 units per second
 			// either way.
-			float newX = (transform.position.x - (20) * Time.deltaTime);
             Vector3 tempPos = transform.position;
-            tempPos.x = newX;
+            tempPos.x -= 20 * Time.deltaTime;
             transform.position = tempPos;
 		} else {
 
-			float newX2 = (transform.position.x - (20) * Time.deltaTime);
 			Vector3 tempPos2 = transform.position;
-            		tempPos2.x = newX2;
+            		tempPos2.x -= 20 * Time.deltaTime;
            		transform.position = tempPos2;
 
 
@@ -39,15 +37,13 @@ public class Walk_Basic : MonoBehaviour {
 		}	    
 	    if (Input.GetKey(KeyCode.D)){
 	    	if(grounded) {
-			float newX3 = (transform.position.x + (20) * Time.deltaTime);
             Vector3 tempPos3 = transform.position;
-            tempPos3.x = newX3;
+            tempPos3.x += 20 * Time.deltaTime;
             transform.position = tempPos3;
 		} else {
 
-			float newX4 = (transform.position.x + (20) * Time.deltaTime);
 			Vector3 tempPos4 = transform.position;
-            		tempPos4.x = newX4;
+            		tempPos4.x += 20 * Time.deltaTime;
            		transform.position = tempPos4;
 
 
@@ -78,7 +74,7 @@ public class Walk_Basic : MonoBehaviour {
 
 	    // Only contacts whose normal is under maxSlope degrees from up count as ground, so walls
 	    // and steep slopes don't let the player jump.
-	    if (!((Vector3.Angle(contact.normal, Vector3.up))>=(maxSlope))){
+	    if (!(Vector3.Angle(contact.normal, Vector3.up) >= maxSlope)){
 	    
                 rigidbody.drag = 0;
             	grounded=true;
