@@ -12,12 +12,12 @@ public class Enemy : MonoBehaviour {
         public AudioClip Hit;
 
         /// <summary>
-        /// A coroutine Start caches the scene objects, then runs Do for this enemy's whole life.
+        /// A coroutine Start caches the scene objects, then runs Patrol for this enemy's whole life.
         /// </summary>
         public virtual IEnumerator Start() {
             daGame = GameObject.FindWithTag("daGame");
             daDot = GameObject.FindWithTag("Dot");
-            yield return StartCoroutine("Do");
+            yield return StartCoroutine("Patrol");
         }
 
 	
@@ -55,12 +55,12 @@ public class Enemy : MonoBehaviour {
         /// Reverses direction after each wait, then restarts itself with a new wait of 2 to 5 whole
         /// seconds, since the int Random.Range excludes 6.
         /// </summary>
-        public virtual IEnumerator Do() {
+        public virtual IEnumerator Patrol() {
         
             yield return new WaitForSeconds(takeTime);
             takeTime = Random.Range(2,6);
             if(direction_right) direction_right=false; else direction_right=true;
-            yield return StartCoroutine("Do");
+            yield return StartCoroutine("Patrol");
             
         }
 	
