@@ -114,7 +114,7 @@ public static class Program {
         if (Engine.live.SelectMany(g => g.components.OfType<GUITexture>()).Any(t => t.enabled)) lines.Add("(panel shows)");
         lines.Add("buttons: " + string.Join(" ", GUI.drawn.Select(b => "[" + b + "]")));
         lines.AddRange(Engine.live.Select(g => g.tag + " " + g.name + " at " + g.transform.position
-            + (g.GetComponent(typeof(Rigidbody)) is Rigidbody body ? ", force " + body.force : "")));
+            + (g.GetComponent<Rigidbody>() is Rigidbody body ? ", force " + body.force : "")));
         return string.Join(Environment.NewLine, lines) + Environment.NewLine;
     }
 }

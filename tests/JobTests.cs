@@ -69,7 +69,7 @@ public class JobTests {
     public void CameraFollowsThePlayerAtItsDepth() {
         Program.Run("click Play");
         Program.Run("hold A 30");
-        var camera = Engine.live.Single(g => g.GetComponent(typeof(CamFollowplayer)) != null).transform.position;
+        var camera = Engine.live.Single(g => g.GetComponent<CamFollowplayer>() != null).transform.position;
         Assert.Equal((Player.transform.position.x, Player.transform.position.y, -10f), (camera.x, camera.y, camera.z));
     }
 
